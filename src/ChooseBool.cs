@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Unity saves enum fields as integers, so reordering these members remaps saved choices.
 /// </summary>
-public enum SettingsType{
+public enum ChooseBoolType{
 	gproc,
 	gone,
 	clear,
@@ -27,6 +27,6 @@ public enum SettingsType{
 
 
 public class ChooseBool : MonoBehaviour {
-	public SettingsType type;
+	public ChooseBoolType type;
 	public bool state;
 }

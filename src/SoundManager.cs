@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Plays the game's sounds; clips holds one clip per AudioClips member, in the enum's order.
+/// </summary>
+public class SoundManager : MonoBehaviour
+{
+    public static SoundManager instance;
+
+    public AudioSource audioSource;
+    public List<AudioClip> clips = new List<AudioClip>();
+
+    void Awake()
+    {
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
+        DontDestroyOnLoad(gameObject);
+    }
+
+    public void PlaySound(AudioClips clip)
+    {
+        audioSource.PlayOneShot(clips[(int)clip]);
+    }
+}
