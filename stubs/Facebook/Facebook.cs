@@ -71,6 +71,9 @@ namespace Facebook.Unity
         /// <summary>Host: a fresh device and a fresh user table.</summary>
         public static void Reset() { users.Clear(); sentRequests.Clear(); appEvents.Clear(); deviceUser = null; IsInitialized = false; AccessToken.CurrentAccessToken = null; }
 
+        /// <summary>Host: the app starts again on this device: the SDK is not initialised and holds no session.</summary>
+        public static void RestartApp() { IsInitialized = false; AccessToken.CurrentAccessToken = null; }
+
         public static User UserForToken(string token) { return users.Values.FirstOrDefault(u => "token-" + u.id == token); }
 
         public static void Init(InitDelegate onInitComplete = null) { Engine.Later(() => { IsInitialized = true; if (onInitComplete != null) onInitComplete(); }); }

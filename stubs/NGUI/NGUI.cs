@@ -103,8 +103,7 @@ public static class NGUITools
 {
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        var go = (GameObject)UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
-        go.transform.SetParent(parent.transform, false);
+        var go = (GameObject)UnityEngine.Object.Instantiate(prefab, parent.transform, false);
         go.layer = parent.layer;
         go.transform.localScale = Vector3.one;
         return go;
