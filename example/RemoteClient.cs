@@ -11,81 +11,81 @@ using UnityEngine;
 /// </summary>
 public class RemoteClient
 {
-    public readonly PhotonPlayer player;
-    public readonly UserAccountInfo account;
-    public readonly Queue<PlayerActions> plan = new Queue<PlayerActions>();
-    public readonly List<GameEventName> heard = new List<GameEventName>();
-    public int seat = -1;
-    public int chips;
-    public int raiseAmount = 100;
-    public CardData[] cards;
-    public int lastShare;
+	public readonly PhotonPlayer player;
+	public readonly UserAccountInfo account;
+	public readonly Queue<PlayerActions> plan = new Queue<PlayerActions>();
+	public readonly List<GameEventName> heard = new List<GameEventName>();
+	public int seat = -1;
+	public int chips;
+	public int raiseAmount = 100;
+	public CardData[] cards;
+	public int lastShare;
 
-    public RemoteClient(string name, int chips, string facebookID = null)
-    {
-        this.chips = chips;
-        player = PhotonNetwork.AddRemotePlayer(name);
-        account = new UserAccountInfo { PlayFabId = "remote-" + player.ID, FacebookInfo = facebookID == null ? null : new UserFacebookInfo { FacebookId = facebookID, FullName = name } };
-        PhotonNetwork.OnRemoteEvent += OnEvent;
-    }
+	public RemoteClient(string name, int chips, string facebookID = null)
+	{
+		this.chips = chips;
+		player = PhotonNetwork.AddRemotePlayer(name);
+		account = new UserAccountInfo { PlayFabId = "remote-" + player.ID, FacebookInfo = facebookID == null ? null : new UserFacebookInfo { FacebookId = facebookID, FullName = name } };
+		PhotonNetwork.OnRemoteEvent += OnEvent;
+	}
 
-    void Send(GameEventName name, object data)
-    {
-        player.RaiseEvent(PhotonManager.GAME_EVENT_CODE, Game.ObjectToByteArray(new EventMessage(name, account, data)), ReceiverGroup.All);
-    }
+	void Send(GameEventName name, object data)
+	{
+		player.RaiseEvent(PhotonManager.GAME_EVENT_CODE, Game.ObjectToByteArray(new EventMessage(name, account, data)), ReceiverGroup.All);
+	}
 
-    public void Sit(int seatID)
-    {
-        seat = seatID;
-        player.SetCustomProperties(new Hashtable { { PhotonManager.PHOTON_CUST_PROP_SEAT_ID, seatID }, { PhotonManager.PHOTON_CUST_PROP_TOTAL_CHIPS, chips } });
-        Send(GameEventName.SitAtTable, seatID);
-    }
+	public void Sit(int seatID)
+	{
+		seat = seatID;
+		player.SetCustomProperties(new Hashtable { { PhotonManager.PHOTON_CUST_PROP_SEAT_ID, seatID }, { PhotonManager.PHOTON_CUST_PROP_TOTAL_CHIPS, chips } });
+		Send(GameEventName.SitAtTable, seatID);
+	}
 
-    public void Move(PlayerActions action, int amount)
-    {
-        amount = action == PlayerActions.Fold || action == PlayerActions.Check ? 0 : Mathf.Min(amount, chips);
-        chips -= amount;
-        player.SetCustomProperties(new Hashtable { { PhotonManager.PHOTON_CUST_PROP_TOTAL_CHIPS, chips } });
-        Send(GameEventName.FinishedTurn, new PhotonPlayerMove(seat, action, amount));
-    }
+	public void Move(PlayerActions action, int amount)
+	{
+		amount = action == PlayerActions.Fold || action == PlayerActions.Check ? 0 : Mathf.Min(amount, chips);
+		chips -= amount;
+		player.SetCustomProperties(new Hashtable { { PhotonManager.PHOTON_CUST_PROP_TOTAL_CHIPS, chips } });
+		Send(GameEventName.FinishedTurn, new PhotonPlayerMove(seat, action, amount));
+	}
 
-    void OnEvent(PhotonPlayer receiver, byte code, object content, int sender)
-    {
-        if (receiver != player || code != PhotonManager.GAME_EVENT_CODE)
-            return;
-        EventMessage message = (EventMessage)Game.ByteArrayToObject((byte[])content);
-        heard.Add(message.eventName);
-        switch (message.eventName)
-        {
-            case GameEventName.DestributeCards:
-                object[] deal = (object[])message.data;
-                DistributedCards mine = ((List<DistributedCards>)deal[0]).FirstOrDefault(d => d.photonPlayerID == player.ID);
-                if (mine == null)
-                    return;
-                cards = mine.hand;
-                int dealer = (int)deal[1];
-                int total = PhotonNetwork.playerList.Count(p => p.customProperties[PhotonManager.PHOTON_CUST_PROP_SEAT_ID] != null);
-                int small = dealer + 1 >= total ? 0 : dealer + 1;
-                int big = small + 1 >= total ? 0 : small + 1;
-                if (seat == big)
-                    Move(PlayerActions.BigBlind, Game.smallBlindAmount * 2);
-                else if (seat == small)
-                    Move(PlayerActions.SmallBlind, Game.smallBlindAmount);
-                break;
-            case GameEventName.SetTurn:
-                int[] turn = (int[])message.data;
-                if (turn[0] != seat)
-                    return;
-                PlayerActions action = plan.Count > 0 ? plan.Dequeue() : turn[1] > 0 ? PlayerActions.Call : PlayerActions.Check;
-                Move(action, action == PlayerActions.AllIn ? chips : action == PlayerActions.Raise ? raiseAmount : turn[1]);
-                break;
-            case GameEventName.ShowWinner:
-                object[] result = (object[])message.data;
-                int w = ((List<PlayerHand>)result[0]).FindIndex(h => h.photonPlayerID == player.ID);
-                lastShare = w >= 0 ? ((int[])result[1])[w] : 0;
-                chips += lastShare;
-                player.SetCustomProperties(new Hashtable { { PhotonManager.PHOTON_CUST_PROP_TOTAL_CHIPS, chips } });
-                break;
-        }
-    }
+	void OnEvent(PhotonPlayer receiver, byte code, object content, int sender)
+	{
+		if (receiver != player || code != PhotonManager.GAME_EVENT_CODE)
+			return;
+		EventMessage message = (EventMessage)Game.ByteArrayToObject((byte[])content);
+		heard.Add(message.eventName);
+		switch (message.eventName)
+		{
+			case GameEventName.DestributeCards:
+				object[] deal = (object[])message.data;
+				DistributedCards mine = ((List<DistributedCards>)deal[0]).FirstOrDefault(d => d.photonPlayerID == player.ID);
+				if (mine == null)
+					return;
+				cards = mine.hand;
+				int dealer = (int)deal[1];
+				int total = PhotonNetwork.playerList.Count(p => p.customProperties[PhotonManager.PHOTON_CUST_PROP_SEAT_ID] != null);
+				int small = dealer + 1 >= total ? 0 : dealer + 1;
+				int big = small + 1 >= total ? 0 : small + 1;
+				if (seat == big)
+					Move(PlayerActions.BigBlind, Game.smallBlindAmount * 2);
+				else if (seat == small)
+					Move(PlayerActions.SmallBlind, Game.smallBlindAmount);
+				break;
+			case GameEventName.SetTurn:
+				int[] turn = (int[])message.data;
+				if (turn[0] != seat)
+					return;
+				PlayerActions action = plan.Count > 0 ? plan.Dequeue() : turn[1] > 0 ? PlayerActions.Call : PlayerActions.Check;
+				Move(action, action == PlayerActions.AllIn ? chips : action == PlayerActions.Raise ? raiseAmount : turn[1]);
+				break;
+			case GameEventName.ShowWinner:
+				object[] result = (object[])message.data;
+				int w = ((List<PlayerHand>)result[0]).FindIndex(h => h.photonPlayerID == player.ID);
+				lastShare = w >= 0 ? ((int[])result[1])[w] : 0;
+				chips += lastShare;
+				player.SetCustomProperties(new Hashtable { { PhotonManager.PHOTON_CUST_PROP_TOTAL_CHIPS, chips } });
+				break;
+		}
+	}
 }

@@ -7,28 +7,28 @@ using Facebook.Unity;
 /// </summary>
 public class AnalyticsManager : MonoBehaviour
 {
-    public static AnalyticsManager instance;
+	public static AnalyticsManager instance;
 
-    void Awake()
-    {
-        if (instance != null && instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        instance = this;
-        DontDestroyOnLoad(gameObject);
-    }
+	void Awake()
+	{
+		if (instance != null && instance != this)
+		{
+			Destroy(gameObject);
+			return;
+		}
+		instance = this;
+		DontDestroyOnLoad(gameObject);
+	}
 
-    public void LogEvent(GameEvents gameEvent)
-    {
-        Debug.Log("Analytics : " + gameEvent);
-        FB.LogAppEvent(gameEvent.ToString());
-    }
+	public void LogEvent(GameEvents gameEvent)
+	{
+		Debug.Log("Analytics : " + gameEvent);
+		FB.LogAppEvent(gameEvent.ToString());
+	}
 
-    public void LogEvent(GameEvents gameEvent, string key, object value)
-    {
-        Debug.Log("Analytics : " + gameEvent + " " + key + " = " + value);
-        FB.LogAppEvent(gameEvent.ToString(), null, new Dictionary<string, object> { { key, value } });
-    }
+	public void LogEvent(GameEvents gameEvent, string key, object value)
+	{
+		Debug.Log("Analytics : " + gameEvent + " " + key + " = " + value);
+		FB.LogAppEvent(gameEvent.ToString(), null, new Dictionary<string, object> { { key, value } });
+	}
 }

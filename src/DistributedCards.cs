@@ -4,7 +4,7 @@
 [System.Serializable]
 public class DistributedCards
 {
-    public int seatID;
-    public int photonPlayerID;
-    public CardData[] hand;
+	public int seatID;
+	public int photonPlayerID;
+	public CardData[] hand;
 }

@@ -3,10 +3,10 @@
 /// </summary>
 public class EDrivenTimer
 {
-    OnTimerTick onTick;
+	OnTimerTick onTick;
 
-    public EDrivenTimer(OnTimerTick onTick)
-    {
-        this.onTick = onTick;
-    }
+	public EDrivenTimer(OnTimerTick onTick)
+	{
+		this.onTick = onTick;
+	}
 }

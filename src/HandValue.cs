@@ -5,6 +5,6 @@
 [System.Serializable]
 public class HandValue
 {
-    public PokerHands hand;
-    public int HighCard;
+	public PokerHands hand;
+	public int HighCard;
 }

@@ -4,14 +4,14 @@
 [System.Serializable]
 public class PhotonPlayerMove
 {
-    public int seatID;
-    public string actionType;
-    public int chips;
+	public int seatID;
+	public string actionType;
+	public int chips;
 
-    public PhotonPlayerMove(int seatID, PlayerActions action, int chips)
-    {
-        this.seatID = seatID;
-        this.actionType = action.ToString();
-        this.chips = chips;
-    }
+	public PhotonPlayerMove(int seatID, PlayerActions action, int chips)
+	{
+		this.seatID = seatID;
+		this.actionType = action.ToString();
+		this.chips = chips;
+	}
 }

@@ -6,9 +6,9 @@ using PlayFab.ClientModels;
 [System.Serializable]
 public class PlayerHand
 {
-    public CardData[] hand;
-    public int playerSeatID;
-    public int photonPlayerID;
-    public UserAccountInfo playerInfo;
-    public PokerHands pokerHand;
+	public CardData[] hand;
+	public int playerSeatID;
+	public int photonPlayerID;
+	public UserAccountInfo playerInfo;
+	public PokerHands pokerHand;
 }

@@ -6,31 +6,31 @@ using UnityEngine;
 /// </summary>
 public class PushNotificationManager : MonoBehaviour
 {
-    public static PushNotificationManager instance;
+	public static PushNotificationManager instance;
 
-    void Awake()
-    {
-        if (instance != null && instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        instance = this;
-        DontDestroyOnLoad(gameObject);
-    }
+	void Awake()
+	{
+		if (instance != null && instance != this)
+		{
+			Destroy(gameObject);
+			return;
+		}
+		instance = this;
+		DontDestroyOnLoad(gameObject);
+	}
 
-    /// <summary>
-    /// Sends one friend an invite that carries the room to join.
-    /// </summary>
-    public void SendJoinRoomInvite(string oneSignalPushID, string message, string roomName)
-    {
-        Dictionary<string, object> notification = new Dictionary<string, object>();
-        notification["contents"] = new Dictionary<string, string> { { "en", message } };
-        notification["include_player_ids"] = new List<string> { oneSignalPushID };
-        notification["data"] = new Dictionary<string, string> { { "roomName", roomName } };
+	/// <summary>
+	/// Sends one friend an invite that carries the room to join.
+	/// </summary>
+	public void SendJoinRoomInvite(string oneSignalPushID, string message, string roomName)
+	{
+		Dictionary<string, object> notification = new Dictionary<string, object>();
+		notification["contents"] = new Dictionary<string, string> { { "en", message } };
+		notification["include_player_ids"] = new List<string> { oneSignalPushID };
+		notification["data"] = new Dictionary<string, string> { { "roomName", roomName } };
 
-        OneSignal.PostNotification(notification,
-            (response) => Debug.Log("Join room invite sent to " + oneSignalPushID),
-            (response) => Debug.LogError("Join room invite failed : " + response["errors"]));
-    }
+		OneSignal.PostNotification(notification,
+			(response) => Debug.Log("Join room invite sent to " + oneSignalPushID),
+			(response) => Debug.LogError("Join room invite failed : " + response["errors"]));
+	}
 }

@@ -6,24 +6,24 @@ using UnityEngine;
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
-    public static SoundManager instance;
+	public static SoundManager instance;
 
-    public AudioSource audioSource;
-    public List<AudioClip> clips = new List<AudioClip>();
+	public AudioSource audioSource;
+	public List<AudioClip> clips = new List<AudioClip>();
 
-    void Awake()
-    {
-        if (instance != null && instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        instance = this;
-        DontDestroyOnLoad(gameObject);
-    }
+	void Awake()
+	{
+		if (instance != null && instance != this)
+		{
+			Destroy(gameObject);
+			return;
+		}
+		instance = this;
+		DontDestroyOnLoad(gameObject);
+	}
 
-    public void PlaySound(AudioClips clip)
-    {
-        audioSource.PlayOneShot(clips[(int)clip]);
-    }
+	public void PlaySound(AudioClips clip)
+	{
+		audioSource.PlayOneShot(clips[(int)clip]);
+	}
 }

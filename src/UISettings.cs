@@ -5,15 +5,15 @@ using UnityEngine;
 /// </summary>
 public class UISettings : MonoBehaviour
 {
-    public GameObject settingsPanel;
+	public GameObject settingsPanel;
 
-    public void ShowPanel()
-    {
-        settingsPanel.SetActive(true);
-    }
+	public void ShowPanel()
+	{
+		settingsPanel.SetActive(true);
+	}
 
-    public void ClosePanel()
-    {
-        settingsPanel.SetActive(false);
-    }
+	public void ClosePanel()
+	{
+		settingsPanel.SetActive(false);
+	}
 }

@@ -7,42 +7,42 @@ using UnityEngine;
 /// </summary>
 public class UISitAndGoBuyIn : MonoBehaviour
 {
-    public static event Action<bool, bool> OnClosedSitAndGoBuyInPanelEvent;
+	public static event Action<bool, bool> OnClosedSitAndGoBuyInPanelEvent;
 
-    public UILabel buyInAmountLabel;
-    public UILabel smallBlindBigBlindAmountLabel;
-    public UILabel totalPlayerChipsLabel;
+	public UILabel buyInAmountLabel;
+	public UILabel smallBlindBigBlindAmountLabel;
+	public UILabel totalPlayerChipsLabel;
 
-    void OnEnable()
-    {
-        Init();
-    }
+	void OnEnable()
+	{
+		Init();
+	}
 
-    public void Init()
-    {
-        PreferenceManager.sitAndGoSelectedMinBuyin = Game.GetTitleDataValue("sitAndGoBuyInAmount");
-        int smallBlind = Game.GetTitleDataValue("sitAndGoSmallBlindAmount");
+	public void Init()
+	{
+		PreferenceManager.sitAndGoSelectedMinBuyin = Game.GetTitleDataValue("sitAndGoBuyInAmount");
+		int smallBlind = Game.GetTitleDataValue("sitAndGoSmallBlindAmount");
 
-        buyInAmountLabel.text = "$" + PreferenceManager.sitAndGoSelectedMinBuyin;
-        smallBlindBigBlindAmountLabel.text = "$" + smallBlind + "/$" + smallBlind * 2;
-        totalPlayerChipsLabel.text = "Your Total Account Balance : $" + CurrencyManager.instance.totalPlayerChips;
-    }
+		buyInAmountLabel.text = "$" + PreferenceManager.sitAndGoSelectedMinBuyin;
+		smallBlindBigBlindAmountLabel.text = "$" + smallBlind + "/$" + smallBlind * 2;
+		totalPlayerChipsLabel.text = "Your Total Account Balance : $" + CurrencyManager.instance.totalPlayerChips;
+	}
 
-    public void Play()
-    {
-        gameObject.SetActive(false);
-        if (OnClosedSitAndGoBuyInPanelEvent != null)
-        {
-            OnClosedSitAndGoBuyInPanelEvent(true, false);
-        }
-    }
+	public void Play()
+	{
+		gameObject.SetActive(false);
+		if (OnClosedSitAndGoBuyInPanelEvent != null)
+		{
+			OnClosedSitAndGoBuyInPanelEvent(true, false);
+		}
+	}
 
-    public void ClosePanel()
-    {
-        gameObject.SetActive(false);
-        if (OnClosedSitAndGoBuyInPanelEvent != null)
-        {
-            OnClosedSitAndGoBuyInPanelEvent(false, false);
-        }
-    }
+	public void ClosePanel()
+	{
+		gameObject.SetActive(false);
+		if (OnClosedSitAndGoBuyInPanelEvent != null)
+		{
+			OnClosedSitAndGoBuyInPanelEvent(false, false);
+		}
+	}
 }

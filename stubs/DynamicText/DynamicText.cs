@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class DynamicText : MonoBehaviour
 {
-    public string text = "";
-    public Color color = Color.white;
-    public void SetText(string value) { text = value; }
+	public string text = "";
+	public Color color = Color.white;
+	public void SetText(string value) { text = value; }
 }
