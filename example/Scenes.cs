@@ -154,7 +154,6 @@ public static class Scenes
 			Vector3 place = new Vector3((float)Math.Sin(angle) * 4, -(float)Math.Cos(angle) * 3, 0);
 			Player player = Engine.Fill(New<Player>("Seat" + i, table));
 			player.transform.localPosition = place;
-			player.playerGameActionItem.gameObject.SetActive(false);
 			player.gameObject.SetActive(false);
 			table.players.Add(player);
 
