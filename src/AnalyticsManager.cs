@@ -11,13 +11,7 @@ public class AnalyticsManager : MonoBehaviour
 
 	void Awake()
 	{
-		if (instance != null && instance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		instance = this;
-		DontDestroyOnLoad(gameObject);
+		SingleManager.Keep(ref instance, this);
 	}
 
 	public void LogEvent(GameEvents gameEvent)

@@ -40,13 +40,7 @@ public class CurrencyManager : MonoBehaviour
 
 	void Awake()
 	{
-		if (instance != null && instance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		instance = this;
-		DontDestroyOnLoad(gameObject);
+		SingleManager.Keep(ref instance, this);
 	}
 
 	public void FetchTotalChips()

@@ -24,14 +24,10 @@ public class FacebookManager : MonoBehaviour
 
 	void Awake()
 	{
-		if (instance != null && instance != this)
+		if (SingleManager.Keep(ref instance, this))
 		{
-			Destroy(gameObject);
-			return;
+			FB.Init();
 		}
-		instance = this;
-		DontDestroyOnLoad(gameObject);
-		FB.Init();
 	}
 
 	public void OnLoggedIn()

@@ -37,13 +37,7 @@ public class PlayFabManager : MonoBehaviour
 
 	void Awake()
 	{
-		if (instance != null && instance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		instance = this;
-		DontDestroyOnLoad(gameObject);
+		SingleManager.Keep(ref instance, this);
 	}
 
 	public void LoginAsGuest()

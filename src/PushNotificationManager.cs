@@ -10,13 +10,7 @@ public class PushNotificationManager : MonoBehaviour
 
 	void Awake()
 	{
-		if (instance != null && instance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		instance = this;
-		DontDestroyOnLoad(gameObject);
+		SingleManager.Keep(ref instance, this);
 	}
 
 	/// <summary>

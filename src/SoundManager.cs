@@ -13,13 +13,7 @@ public class SoundManager : MonoBehaviour
 
 	void Awake()
 	{
-		if (instance != null && instance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		instance = this;
-		DontDestroyOnLoad(gameObject);
+		SingleManager.Keep(ref instance, this);
 	}
 
 	public void PlaySound(AudioClips clip)

@@ -298,6 +298,12 @@ public class MainMenuTests
 		Assert.False(TestGame.Menu.slotsPanel.activeSelf);
 		Assert.Equal("Come back tomorrow", TestGame.Menu.slotsButtonText.text);
 		Assert.True(TestGame.Menu.slotsButtonText.GetComponent<iTween>().isShaking);
+
+		TestGame.Menu.slotsPanel.SetActive(true);
+		PokerSlots slots = TestGame.Find<PokerSlots>();
+		slots.Spin();
+		Assert.True(slots.liverSprite.GetComponent<iTween>().isShaking);
+		Assert.Equal("LUCKY SPINS : 0", slots.remainingLabel.text);
 	}
 
 	[Fact]
