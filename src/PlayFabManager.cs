@@ -84,6 +84,8 @@ public class PlayFabManager : MonoBehaviour
 			if (OnLoginSuccess != null) OnLoginSuccess("Logged in", type);
 		}, OnError);
 
+		// Friends read this id to send the player join-room invites.
+		OneSignal.IdsAvailable((pushID, pushToken) => UpdateUseData("oneSignalPushID", pushID, UserDataPermission.Public));
 		CurrencyManager.instance.FetchTotalChips();
 		FetchTitleData();
 	}

@@ -25,6 +25,7 @@ public class MainMenuTests
 		Assert.True(PreferenceManager.isLoggedIn);
 		Assert.Equal("Guest", PreferenceManager.loginType);
 		Assert.Equal(TestGame.Account.PlayFabId, PlayFabManager.LoggedInUserInfo.PlayFabId);
+		Assert.Equal(PlayFab.ClientModels.UserDataPermission.Public, TestGame.Account.data["oneSignalPushID"].Permission);
 	}
 
 	[Fact]

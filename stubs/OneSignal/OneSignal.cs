@@ -1,4 +1,5 @@
-// Stand-in for the OneSignal push service: a posted notification is kept in sentNotifications for the host to read.
+// Stand-in for the OneSignal push service: the device's push id, and posted notifications kept in sentNotifications
+// for the host to read.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,6 +7,14 @@ public class OneSignal
 {
 	public delegate void OnPostNotificationSuccess(Dictionary<string, object> response);
 	public delegate void OnPostNotificationFailure(Dictionary<string, object> response);
+
+	public delegate void IdsAvailableCallback(string playerID, string pushToken);
+
+	/// <summary>Answers on the next engine frame with this device's push id.</summary>
+	public static void IdsAvailable(IdsAvailableCallback callback)
+	{
+		Engine.Later(() => callback("push-" + SystemInfo.deviceUniqueIdentifier, "token-" + SystemInfo.deviceUniqueIdentifier));
+	}
 
 	public static readonly List<Dictionary<string, object>> sentNotifications = new List<Dictionary<string, object>>();
 
