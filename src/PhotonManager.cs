@@ -302,17 +302,24 @@ public class PhotonManager : Photon.MonoBehaviour
 		{
 			player.isFolded = true;
 		}
-
-		PhotonPlayer owner;
-		if (seatPlayers.TryGetValue(move.seatID, out owner) && !owner.isLocal)
-		{
-			player.UpdateChips((int)GetCustomProperties(PHOTON_CUST_PROP_TOTAL_CHIPS, owner));
-		}
+		ShowRemoteChips(player);
 		SoundManager.instance.PlaySound(action == PlayerActions.Check ? AudioClips.Check : AudioClips.CallRaise);
 
 		if (PhotonNetwork.isMasterClient)
 		{
 			ApplyMove(move.seatID, action, move.chips);
+		}
+	}
+
+	/// <summary>
+	/// A remote seat shows the chips its player last published; the local seat follows CurrencyManager.
+	/// </summary>
+	void ShowRemoteChips(Player player)
+	{
+		PhotonPlayer owner;
+		if (seatPlayers.TryGetValue(player.seatID, out owner) && !owner.isLocal)
+		{
+			player.UpdateChips((int)GetCustomProperties(PHOTON_CUST_PROP_TOTAL_CHIPS, owner));
 		}
 	}
 
@@ -380,11 +387,7 @@ public class PhotonManager : Photon.MonoBehaviour
 		foreach (Player player in table.players.Where(p => p.isSeated))
 		{
 			player.ResetLocalPlayerData();
-			PhotonPlayer owner;
-			if (seatPlayers.TryGetValue(player.seatID, out owner) && !owner.isLocal)
-			{
-				player.UpdateChips((int)GetCustomProperties(PHOTON_CUST_PROP_TOTAL_CHIPS, owner));
-			}
+			ShowRemoteChips(player);
 		}
 		GameManager.instance.ClearCommunityCards();
 		uiPlayerActions.HideAllButtons();

@@ -63,11 +63,7 @@ public class MainMenuTests
 	[Fact]
 	public void FacebookLoginBringsPictureNameAndFriendsWhoPlay()
 	{
-		TestGame.Start();
-		FB.AddUser("20", "Bob");
-		FB.AddUser("30", "Carol");
-		FB.AddUser("10", "Dana", "20", "30");
-		FB.deviceUser = "10";
+		TestGame.StartWithFacebookFriends();
 		PlayFabServer.CreateAccount(null, "20", "Bob");
 
 		TestGame.Menu.LoginToFacebook();

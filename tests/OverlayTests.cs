@@ -10,11 +10,7 @@ public class OverlayTests
 	[Fact]
 	public void FacebookPlayersInviteFriendsByPush()
 	{
-		TestGame.Start();
-		FB.AddUser("20", "Bob");
-		FB.AddUser("30", "Carol");
-		FB.AddUser("10", "Dana", "20", "30");
-		FB.deviceUser = "10";
+		TestGame.StartWithFacebookFriends();
 		PlayFabServer.CreateAccount(null, "20", "Bob").data["oneSignalPushID"] = new UserDataRecord { Value = "push-bob", Permission = UserDataPermission.Public };
 		PlayFabServer.CreateAccount(null, "30", "Carol");
 		TestGame.Menu.LoginToFacebook();

@@ -34,6 +34,18 @@ static class TestGame
 	public static PlayFabServer.Account Account { get { return PlayFabServer.accounts.Single(a => a.CustomId == SystemInfo.deviceUniqueIdentifier); } }
 	public static void Click(GameObject go) { go.GetComponent<UIEventListener>().Click(); }
 
+	/// <summary>
+	/// Facebook users Dana (this device), Bob and Carol, her friends.
+	/// </summary>
+	public static void StartWithFacebookFriends()
+	{
+		Start();
+		FB.AddUser("20", "Bob");
+		FB.AddUser("30", "Carol");
+		FB.AddUser("10", "Dana", "20", "30");
+		FB.deviceUser = "10";
+	}
+
 	public static void Guest()
 	{
 		Start();
