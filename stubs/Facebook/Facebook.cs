@@ -12,21 +12,19 @@ namespace Facebook.Unity
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
 	public enum HttpMethod { GET, POST }
 
-	public interface IResult { string Error { get; } bool Cancelled { get; } IDictionary<string, object> ResultDictionary { get; } string RawResult { get; } }
+	public interface IResult { string Error { get; } bool Cancelled { get; } IDictionary<string, object> ResultDictionary { get; } }
 	public interface IGraphResult : IResult { Texture2D Texture { get; } }
 	public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
-	public interface IAppRequestResult : IResult { string RequestID { get; } IEnumerable<string> To { get; } }
+	public interface IAppRequestResult : IResult { string RequestID { get; } }
 
 	class Result : IGraphResult, ILoginResult, IAppRequestResult
 	{
 		public string Error { get; set; }
 		public bool Cancelled { get; set; }
 		public IDictionary<string, object> ResultDictionary { get; set; }
-		public string RawResult { get { return ResultDictionary == null ? "" : string.Join(",", ResultDictionary.Select(p => p.Key + "=" + p.Value)); } }
 		public Texture2D Texture { get; set; }
 		public AccessToken AccessToken { get; set; }
 		public string RequestID { get; set; }
-		public IEnumerable<string> To { get; set; }
 	}
 
 	public class AccessToken
@@ -121,7 +119,6 @@ namespace Facebook.Unity
 					var req = new SentRequest { message = message, data = data, title = title, to = (to ?? users[AccessToken.CurrentAccessToken.UserId].friends).ToList() };
 					sentRequests.Add(req);
 					r.RequestID = "request-" + sentRequests.Count;
-					r.To = req.to;
 				}
 				if (callback != null) callback(r);
 			});

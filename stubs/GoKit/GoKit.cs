@@ -16,7 +16,6 @@ public class GoTweenConfig
 public class AbstractGoTween
 {
 	public bool autoRemoveOnComplete;
-	public bool isComplete { get; protected set; }
 }
 
 public class GoTween : AbstractGoTween
@@ -55,7 +54,7 @@ public class GoTween : AbstractGoTween
 		float k = duration <= 0 ? 1 : Mathf.Clamp01(elapsed / duration);
 		foreach (var s in setters) s(k);
 		if (onUpdate != null) onUpdate(this);
-		if (k >= 1) { isComplete = true; Engine.frame -= Tick; if (onComplete != null) onComplete(this); }
+		if (k >= 1) { Engine.frame -= Tick; if (onComplete != null) onComplete(this); }
 	}
 
 	public void setOnUpdateHandler(Action<AbstractGoTween> handler) { onUpdate = handler; }

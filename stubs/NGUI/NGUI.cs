@@ -73,7 +73,6 @@ public class UIScrollView : MonoBehaviour
 /// <summary>Sits on the content of a scroll view: Recenter snaps the child nearest the view's centre onto it.</summary>
 public class UICenterOnChild : MonoBehaviour
 {
-	public GameObject centeredObject;
 	public void Recenter()
 	{
 		var centre = transform.parent != null ? transform.parent.position : Vector3.zero;
@@ -81,7 +80,6 @@ public class UICenterOnChild : MonoBehaviour
 		foreach (Transform t in transform)
 			if (t.gameObject.activeSelf && (best == null || Vector3.Distance(t.position, centre) < Vector3.Distance(best.position, centre))) best = t;
 		if (best == null) return;
-		centeredObject = best.gameObject;
 		transform.position = transform.position + (centre - best.position);
 	}
 }

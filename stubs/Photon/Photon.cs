@@ -32,7 +32,7 @@ public enum ReceiverGroup { Others, All, MasterClient }
 public class RaiseEventOptions { public ReceiverGroup Receivers = ReceiverGroup.Others; }
 public class TypedLobby { }
 public class RoomOptions { public byte MaxPlayers; public Hashtable CustomRoomProperties = new Hashtable(); }
-public struct PhotonMessageInfo { public PhotonPlayer sender; public double timestamp; }
+public struct PhotonMessageInfo { public PhotonPlayer sender; }
 
 public class PhotonPlayer
 {
@@ -46,7 +46,6 @@ public class PhotonPlayer
 	public void SetCustomProperties(Hashtable props)
 	{
 		foreach (var p in props) customProperties[p.Key] = p.Value;
-		if (PhotonNetwork.room != null) PhotonNetwork.Later(() => PhotonNetwork.SendAll("OnPhotonPlayerPropertiesChanged", new object[] { new object[] { this, props } }));
 	}
 
 	/// <summary>Host: this remote player raises an event to the local client (and to the other remote players).</summary>
@@ -61,7 +60,6 @@ public class Room
 	public Hashtable customProperties;
 	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
 	internal PhotonPlayer master;
-	public int PlayerCount { get { return players.Count; } }
 }
 
 public class PhotonStream
@@ -69,31 +67,20 @@ public class PhotonStream
 	readonly Queue<object> data;
 	public readonly bool isWriting;
 	public PhotonStream(bool write, object[] incoming = null) { isWriting = write; data = new Queue<object>(incoming ?? new object[0]); }
-	public bool isReading { get { return !isWriting; } }
 	public void SendNext(object obj) { data.Enqueue(obj); }
 	public object ReceiveNext() { return data.Dequeue(); }
 	public object[] ToArray() { return data.ToArray(); }
 }
 
-/// <summary>Observes one component. The owner's view writes its state a few times a second; the host hears it.</summary>
+/// <summary>Observes one component.</summary>
 public class PhotonView : UnityEngine.MonoBehaviour
 {
 	public UnityEngine.Component observed;
-	public float sendInterval = 0.1f;
-	float next;
-	public bool isMine { get { return PhotonNetwork.room == null || PhotonNetwork.isMasterClient; } }
-
-	void Update()
-	{
-		if (PhotonNetwork.room == null || !isMine || Time.time < next || PhotonNetwork.OnRemoteSerialize == null) return;
-		next = Time.time + sendInterval;
-		PhotonNetwork.OnRemoteSerialize(this, Serialize(new PhotonStream(true)).ToArray());
-	}
 
 	/// <summary>Runs the observed component's OnPhotonSerializeView with the stream, as PUN does.</summary>
 	public PhotonStream Serialize(PhotonStream stream)
 	{
-		UnityEngine.Engine.SendMessage(observed, "OnPhotonSerializeView", stream, new PhotonMessageInfo { sender = PhotonNetwork.player, timestamp = Time.time });
+		UnityEngine.Engine.SendMessage(observed, "OnPhotonSerializeView", stream, new PhotonMessageInfo { sender = PhotonNetwork.player });
 		return stream;
 	}
 }
@@ -108,11 +95,8 @@ public static class PhotonNetwork
 	public static EventCallback OnEventCall;
 	/// <summary>Host: every event that reaches a remote player (receiver, code, content, sender id).</summary>
 	public static Action<PhotonPlayer, byte, object, int> OnRemoteEvent;
-	/// <summary>Host: what the local client's observed views write.</summary>
-	public static Action<PhotonView, object[]> OnRemoteSerialize;
 
 	public static bool isMasterClient { get { return room != null && room.master == player; } }
-	public static PhotonPlayer masterClient { get { return room == null ? null : room.master; } }
 	public static PhotonPlayer[] playerList { get { return room == null ? new PhotonPlayer[0] : room.players.ToArray(); } }
 	public static PhotonPlayer[] otherPlayers { get { return playerList.Where(p => !p.isLocal).ToArray(); } }
 
@@ -166,7 +150,6 @@ public static class PhotonNetwork
 		if (r.players.Count == 0) rooms.Remove(r);
 		room = null;
 		player.customProperties.Clear();
-		Later(() => SendAll("OnLeftRoom", null));
 		return true;
 	}
 
@@ -174,7 +157,6 @@ public static class PhotonNetwork
 	{
 		LeaveRoom();
 		connected = false;
-		Later(() => SendAll("OnDisconnectedFromPhoton", null));
 	}
 
 	public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
@@ -201,7 +183,7 @@ public static class PhotonNetwork
 	public static void ResetServer()
 	{
 		rooms.Clear(); room = null; connected = false;
-		OnEventCall = null; OnRemoteEvent = null; OnRemoteSerialize = null;
+		OnEventCall = null; OnRemoteEvent = null;
 		player = new PhotonPlayer(nextId++, true, "");
 	}
 
@@ -210,7 +192,6 @@ public static class PhotonNetwork
 	{
 		var p = new PhotonPlayer(nextId++, false, nickName);
 		room.players.Add(p);
-		Later(() => SendAll("OnPhotonPlayerConnected", new object[] { p }));
 		return p;
 	}
 

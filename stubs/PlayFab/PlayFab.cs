@@ -13,15 +13,15 @@ using UnityEngine;
 namespace PlayFab.ClientModels
 {
 	[Serializable] public class UserFacebookInfo { public string FacebookId; public string FullName; }
-	[Serializable] public class UserAccountInfo { public string PlayFabId; public string Username; public UserFacebookInfo FacebookInfo; }
+	[Serializable] public class UserAccountInfo { public string PlayFabId; public UserFacebookInfo FacebookInfo; }
 	public enum UserDataPermission { Private, Public }
-	public class UserDataRecord { public string Value; public UserDataPermission? Permission; public DateTime LastUpdated; }
+	public class UserDataRecord { public string Value; public UserDataPermission? Permission; }
 	public class LoginWithCustomIDRequest { public string CustomId; public bool? CreateAccount; }
 	public class LoginWithFacebookRequest { public string AccessToken; public bool? CreateAccount; }
-	public class LoginResult { public string PlayFabId; public bool NewlyCreated; }
+	public class LoginResult { public string PlayFabId; }
 	public class GetAccountInfoRequest { }
 	public class GetAccountInfoResult { public UserAccountInfo AccountInfo; }
-	public class GetTitleDataRequest { public List<string> Keys; }
+	public class GetTitleDataRequest { }
 	public class GetTitleDataResult { public Dictionary<string, string> Data; }
 	public class GetUserDataRequest { public string PlayFabId; public List<string> Keys; }
 	public class GetUserDataResult { public Dictionary<string, UserDataRecord> Data; }
@@ -96,9 +96,8 @@ namespace PlayFab
 		static PlayFabServer.Account Me() { if (PlayFabServer.current == null) throw new InvalidOperationException("NotAuthenticated"); return PlayFabServer.current; }
 		static LoginResult Login(PlayFabServer.Account a, Func<PlayFabServer.Account> create)
 		{
-			bool created = a == null;
 			PlayFabServer.current = a ?? create();
-			return new LoginResult { PlayFabId = PlayFabServer.current.PlayFabId, NewlyCreated = created };
+			return new LoginResult { PlayFabId = PlayFabServer.current.PlayFabId };
 		}
 
 		public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> ok, Action<PlayFabError> fail)
@@ -135,7 +134,7 @@ namespace PlayFab
 
 		public static void GetTitleData(GetTitleDataRequest request, Action<GetTitleDataResult> ok, Action<PlayFabError> fail)
 		{
-			Reply(() => new GetTitleDataResult { Data = PlayFabServer.titleData.Where(p => request.Keys == null || request.Keys.Contains(p.Key)).ToDictionary(p => p.Key, p => p.Value) }, ok, fail);
+			Reply(() => new GetTitleDataResult { Data = new Dictionary<string, string>(PlayFabServer.titleData) }, ok, fail);
 		}
 
 		/// <summary>Another player's data shows only its public records.</summary>
@@ -155,7 +154,7 @@ namespace PlayFab
 			Reply(() =>
 			{
 				var a = Me();
-				foreach (var p in request.Data) a.data[p.Key] = new UserDataRecord { Value = p.Value, Permission = request.Permission ?? UserDataPermission.Private, LastUpdated = PlayFabServer.now() };
+				foreach (var p in request.Data) a.data[p.Key] = new UserDataRecord { Value = p.Value, Permission = request.Permission ?? UserDataPermission.Private };
 				return new UpdateUserDataResult();
 			}, ok, fail);
 		}

@@ -9,7 +9,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 	}
 
@@ -21,7 +20,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static string GetString(string key, string defaultValue = "") { object v; return values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
 		public static void SetString(string key, string value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); }
 		public static void Save() { }
 	}
@@ -90,8 +88,7 @@ namespace UnityEngine
 
 	public class AudioSource : Component
 	{
-		public AudioClip lastPlayed;
-		public void PlayOneShot(AudioClip clip) { lastPlayed = clip; Debug.Log("Audio: " + (clip ? clip.name : "none")); }
+		public void PlayOneShot(AudioClip clip) { Debug.Log("Audio: " + (clip ? clip.name : "none")); }
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
