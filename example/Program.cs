@@ -60,6 +60,6 @@ public static class Program
 		Object.FindObjectOfType<Dialog>().yesButton.GetComponent<UIEventListener>().Click();
 		Engine.Run(1);
 		menu = Object.FindObjectOfType<UIMainMenu>();
-		Show("back in " + Engine.activeScene + ", account chips " + CurrencyManager.instance.totalPlayerChips + ", label " + menu.totalChipsLabel.text);
+		Show("back in " + Engine.activeScene + ", account chips " + CurrencyManager.instance.totalPlayerChips + ", label " + menu.totalChipsLabel.text + ", login panel shown: " + menu.loginPanel.activeSelf);
 	}
 }

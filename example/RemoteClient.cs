@@ -64,13 +64,17 @@ public class RemoteClient
 					return;
 				cards = mine.hand;
 				int dealer = (int)deal[1];
-				int total = PhotonNetwork.playerList.Count(p => p.customProperties[PhotonManager.PHOTON_CUST_PROP_SEAT_ID] != null);
-				int small = dealer + 1 >= total ? 0 : dealer + 1;
-				int big = small + 1 >= total ? 0 : small + 1;
+				List<int> seats = ((List<DistributedCards>)deal[0]).Select(d => d.seatID).ToList();
+				int small = seats[(seats.IndexOf(dealer) + 1) % seats.Count];
+				int big = seats[(seats.IndexOf(small) + 1) % seats.Count];
 				if (seat == big)
 					Move(PlayerActions.BigBlind, Game.smallBlindAmount * 2);
 				else if (seat == small)
 					Move(PlayerActions.SmallBlind, Game.smallBlindAmount);
+				break;
+			case GameEventName.RequestAvailableSeats:
+				if (seat >= 0)
+					Send(GameEventName.ResponseToAvailableSeats, seat);
 				break;
 			case GameEventName.SetTurn:
 				int[] turn = (int[])message.data;
@@ -83,7 +87,7 @@ public class RemoteClient
 				object[] result = (object[])message.data;
 				int w = ((List<PlayerHand>)result[0]).FindIndex(h => h.photonPlayerID == player.ID);
 				lastShare = w >= 0 ? ((int[])result[1])[w] : 0;
-				chips += lastShare;
+				chips += lastShare + ((int)result[2] == seat ? (int)result[3] : 0);
 				player.SetCustomProperties(new Hashtable { { PhotonManager.PHOTON_CUST_PROP_TOTAL_CHIPS, chips } });
 				break;
 		}

@@ -83,6 +83,7 @@ public static class Scenes
 		Engine.Fill(slots);
 		menu.holdemBuyInPanel.slider.onChange = menu.holdemBuyInPanel.OnSliderValueChange;
 		menu.storePanel.gameObject.SetActive(false);
+		menu.loginPanel.SetActive(false);
 		slots.gameObject.SetActive(false);
 
 		foreach (bool blue in new[] { true, false })

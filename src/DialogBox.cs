@@ -15,6 +15,7 @@ public static class DialogBox
 		Dialog d = dialog;
 		d.callback = callback;
 		d.Show(title, body, yesText, noText);
+		d.CancelInvoke("HideDialog");
 	}
 
 	/// <summary>

@@ -42,6 +42,7 @@ public class PhotonManager : Photon.MonoBehaviour
 	PlayerActions lastBetAction;
 	List<int> handSeats = new List<int>();
 	Dictionary<int, int> bets = new Dictionary<int, int>();
+	Dictionary<int, int> spent = new Dictionary<int, int>();
 	HashSet<int> folded = new HashSet<int>();
 	HashSet<int> allIn = new HashSet<int>();
 	HashSet<int> acted = new HashSet<int>();
@@ -100,6 +101,7 @@ public class PhotonManager : Photon.MonoBehaviour
 			int seat = i;
 			table.availableSeats[i].SetActive(!PhotonNetwork.otherPlayers.Any(p => Equals(p.customProperties[PHOTON_CUST_PROP_SEAT_ID], seat)));
 		}
+		Send(GameEventName.RequestAvailableSeats, null);
 	}
 
 	void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer)
@@ -186,6 +188,14 @@ public class PhotonManager : Photon.MonoBehaviour
 		{
 			case GameEventName.SitAtTable:
 				OnSitAtTable(sender, message.userAccountInfo, (int)message.data);
+				break;
+			case GameEventName.RequestAvailableSeats:
+				if (isLocal)
+					Send(GameEventName.ResponseToAvailableSeats, table.CurrentPlayerIndexInTable());
+				break;
+			case GameEventName.ResponseToAvailableSeats:
+				if (!seatPlayers.ContainsKey((int)message.data))
+					OnSitAtTable(sender, message.userAccountInfo, (int)message.data);
 				break;
 			case GameEventName.DestributeCards:
 				OnDistributeCards((object[])message.data);
@@ -323,13 +333,17 @@ public class PhotonManager : Photon.MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Shows the hands still in; the winners take their shares, and the owner of the largest bet
+	/// takes back its unmatched part.
+	/// </summary>
 	void OnShowWinner(object[] data)
 	{
 		List<PlayerHand> winners = (List<PlayerHand>)data[0];
 		int[] shares = (int[])data[1];
 		uiPlayerActions.HideAllButtons();
 
-		foreach (Player player in table.players.Where(p => p.isSeated))
+		foreach (Player player in table.players.Where(p => p.isSeated && !p.isFolded))
 		{
 			int w = winners.FindIndex(h => h.playerSeatID == player.seatID);
 			player.HideTurnTimer();
@@ -342,13 +356,21 @@ public class PhotonManager : Photon.MonoBehaviour
 		SoundManager.instance.PlaySound(AudioClips.CollectPot);
 
 		int mine = winners.FindIndex(h => h.photonPlayerID == PhotonNetwork.player.ID);
-		if (mine < 0)
+		int back = isLocal && (int)data[2] == table.CurrentPlayerIndexInTable() ? (int)data[3] : 0;
+		if (mine < 0 && back == 0)
 			return;
 
-		CurrencyManager.instance.playerChips += shares[mine];
+		CurrencyManager.instance.playerChips += back + (mine < 0 ? 0 : shares[mine]);
 		UpdateCustomProperties(PHOTON_CUST_PROP_TOTAL_CHIPS, CurrencyManager.instance.playerChips, PhotonNetwork.player);
+	}
 
-		if (Game.selecetdGameMode == GameModes.ShootOut)
+	/// <summary>
+	/// The local player wins a Shoot-Out table when, after a hand, no other seated player has chips
+	/// left: the round's first prize is paid and the next round opens.
+	/// </summary>
+	void PayShootOutPrize()
+	{
+		if (isLocal && Game.selecetdGameMode == GameModes.ShootOut && seatPlayers.Values.All(p => p.isLocal || (int)GetCustomProperties(PHOTON_CUST_PROP_TOTAL_CHIPS, p) == 0))
 		{
 			int prize = 0;
 			switch (PreferenceManager.shootOutWinCount)
@@ -384,6 +406,7 @@ public class PhotonManager : Photon.MonoBehaviour
 
 	void OnRestartGame()
 	{
+		PayShootOutPrize();
 		foreach (Player player in table.players.Where(p => p.isSeated))
 		{
 			player.ResetLocalPlayerData();
@@ -403,7 +426,7 @@ public class PhotonManager : Photon.MonoBehaviour
 
 	#region Master client
 	/// <summary>
-	/// Deals two cards to every seat with chips; the dealer moves on one seat each hand.
+	/// Deals two cards to every seat with chips; the dealer moves on to the next seat dealt in.
 	/// </summary>
 	void StartHand()
 	{
@@ -417,13 +440,14 @@ public class PhotonManager : Photon.MonoBehaviour
 			deck.distributedCards.Add(new DistributedCards { seatID = seat, photonPlayerID = seatPlayers[seat].ID, hand = deck.GetCards(2) });
 		}
 
-		dealerIndex = (dealerIndex + 1) % totalPlayersAtTable;
+		dealerIndex = handSeats.Where(s => s > dealerIndex).DefaultIfEmpty(handSeats[0]).First();
 		round = GameRounds.PreflopRound;
 		pot = 0;
 		highestBet = 0;
 		blindsPosted = 0;
 		lastBetAction = PlayerActions.Call;
 		bets = handSeats.ToDictionary(s => s, s => 0);
+		spent = handSeats.ToDictionary(s => s, s => 0);
 		folded.Clear();
 		allIn.Clear();
 		acted.Clear();
@@ -433,18 +457,11 @@ public class PhotonManager : Photon.MonoBehaviour
 	}
 
 	/// <summary>
-	/// The seat offset places after the dealer, wrapped as Player.SetPlayerTypeInfo wraps it.
+	/// The seat offset places after the dealer among the seats dealt in, as Player.SetPlayerTypeInfo counts.
 	/// </summary>
 	int SeatAfterDealer(int offset)
 	{
-		int seat = dealerIndex;
-		for (int i = 0; i < offset; i++)
-		{
-			seat++;
-			if (seat >= totalPlayersAtTable)
-				seat = 0;
-		}
-		return seat;
+		return handSeats[(handSeats.IndexOf(dealerIndex) + offset) % handSeats.Count];
 	}
 
 	void ApplyMove(int seat, PlayerActions action, int chips)
@@ -453,6 +470,7 @@ public class PhotonManager : Photon.MonoBehaviour
 			return;
 
 		bets[seat] += chips;
+		spent[seat] += chips;
 		pot += chips;
 		if (action == PlayerActions.Fold)
 			folded.Add(seat);
@@ -571,14 +589,18 @@ public class PhotonManager : Photon.MonoBehaviour
 	}
 
 	/// <summary>
-	/// The pot is split evenly between the winners; an odd chip goes to the first.
+	/// The part of the largest bet in the hand that no one else matched goes back to its owner; the
+	/// rest of the pot is split evenly between the winners, an odd chip to the first.
 	/// </summary>
 	public void ManageWinners(Dictionary<object, object> winners)
 	{
+		int top = spent.OrderByDescending(s => s.Value).First().Key;
+		int back = spent[top] - spent.Where(s => s.Key != top).Max(s => s.Value);
+		pot -= back;
 		List<PlayerHand> hands = winners.Keys.Cast<PlayerHand>().ToList();
 		int[] shares = hands.Select((h, i) => pot / hands.Count + (i < pot % hands.Count ? 1 : 0)).ToArray();
 		round = GameRounds.ShowDown;
-		Send(GameEventName.ShowWinner, new object[] { hands, shares });
+		Send(GameEventName.ShowWinner, new object[] { hands, shares, top, back });
 		Invoke("RestartHand", restartDelay);
 	}
 

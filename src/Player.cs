@@ -297,20 +297,16 @@ public class Player : MonoBehaviour
             isDealer = false;
         }
 
-        var smallBetIndex = dealerIndex + 1;
-        // Wraps to 0 instead of using a modulo, so dealerIndex must already be below
-        // totalPlayersAtTable.
-        if (smallBetIndex >= PhotonManager.instance.totalPlayersAtTable)
-            smallBetIndex = 0;
+        // The roles go round the seats dealt in this hand, wrapping from the last to the first.
+        var seats = GameManager.instance.deck.distributedCards.Select(c => c.seatID).ToList();
+        var smallBetIndex = seats[(seats.IndexOf(dealerIndex) + 1) % seats.Count];
 
         if (GameManager.instance.table.CurrentPlayerIndexInTable() == smallBetIndex)
         {
             playerType = PlayerType.SmallBet;
         }
 
-        var bigBetIndex = smallBetIndex + 1;
-        if (bigBetIndex >= PhotonManager.instance.totalPlayersAtTable)
-            bigBetIndex = 0;
+        var bigBetIndex = seats[(seats.IndexOf(smallBetIndex) + 1) % seats.Count];
         if (GameManager.instance.table.CurrentPlayerIndexInTable() == bigBetIndex)
         {
             playerType = PlayerType.BigBet;

@@ -175,9 +175,9 @@ public class UIPlayerActions : MonoBehaviour {
 			minRaise = Game.smallBlindAmount * 2;
 		}
 
-		denormalizedVal = previousPlayerChipsSpent;
+		denormalizedVal = minRaise;
 
-		sliderAmountLabel.text = "$ "+ previousPlayerChipsSpent;
+		sliderAmountLabel.text = "$ "+ minRaise;
 
 		// The division is done on ints before widening to float, so remainders are dropped. A
 		// range of 900 and a range of 903 both give marks of 225, 450 and 675.

@@ -48,6 +48,18 @@ public class OverlayTests
 	}
 
 	[Fact]
+	public void AQuestionStaysWhenAnEarlierAlertsTimerEnds()
+	{
+		TestGame.AtTable(0);
+		TestGame.Find<UIOverlay>().ShowInvitePanel();
+		Engine.Run(1);
+		TestGame.Find<UIOverlay>().QuitGame();
+		Engine.Run(1.5f);
+		Assert.True(TestGame.Dialog.dialogPanel.activeSelf);
+		Assert.True(TestGame.Dialog.yesButton.activeSelf);
+	}
+
+	[Fact]
 	public void TheOverlayLevelBarFollowsTheXP()
 	{
 		TestGame.AtTable(0);

@@ -186,17 +186,112 @@ public class TableTests
 	}
 
 	[Fact]
-	public void AShootOutWinPaysTheRoundPrize()
+	public void AShootOutPaysTheRoundPrizeOnceTheTableIsWon()
 	{
-		RemoteClient remote = TestGame.AtTable(1, GameModes.ShootOut)[0];
-		Engine.Run(0.5f);
+		RemoteClient remote = TestGame.AtTable(1, GameModes.ShootOut, 500)[0];
 		remote.plan.Enqueue(PlayerActions.Fold);
 		TestGame.Actions.ChooseAllIn();
-		Engine.Run(0.5f);
+		Engine.Run(6);
+		Assert.Equal(0, PreferenceManager.shootOutWinCount);
+		Assert.Equal(4500, TestGame.Account.chips);
 
-		Assert.True(TestGame.Me.winnerObject.activeSelf);
+		remote.plan.Enqueue(PlayerActions.AllIn);
+		TestGame.Actions.ChooseAllIn();
+		Engine.Run(6);
+		Assert.Equal(0, remote.chips);
 		Assert.Equal(1, PreferenceManager.shootOutWinCount);
-		Assert.Equal(5000 - 500 + 1500, TestGame.Account.chips);
+		Assert.Equal(4500 + 1500, TestGame.Account.chips);
+	}
+
+	[Fact]
+	public void RolesGoRoundTheSeatsDealtIn()
+	{
+		TestGame.Guest();
+		TestGame.Menu.PlayHoldemPoker();
+		Engine.Run(1);
+		TestGame.Click(TestGame.Table.availableSeats[2]);
+		RemoteClient remote = new RemoteClient("Alice", 1000);
+		Engine.Run(0.2f);
+		remote.Sit(0);
+		Engine.Run(2);
+
+		Assert.Equal(PlayerType.SmallBet, TestGame.Me.playerType);
+		Assert.Equal(980, remote.chips);
+		Assert.True(TestGame.Actions.callObject.activeSelf);
+		Assert.Equal("10", TestGame.Actions.callLabel.text);
+	}
+
+	[Fact]
+	public void TheUncalledPartOfABetGoesBack()
+	{
+		RemoteClient remote = TestGame.AtTable(1, GameModes.Holdem, 100)[0];
+		remote.plan.Enqueue(PlayerActions.AllIn);
+		Engine.Run(0.5f);
+		TestGame.Actions.ChooseAllIn();
+		Engine.Run(2);
+
+		Assert.True(TestGame.Table.players[1].winnerObject.activeSelf);
+		Assert.Equal(200, remote.chips);
+		Assert.Equal(100, CurrencyManager.instance.playerChips);
+	}
+
+	[Fact]
+	public void ARaiseStartsAtTheMinimum()
+	{
+		TestGame.AtTable(1);
+		Engine.Run(0.5f);
+		TestGame.Actions.ChooseCheck();
+		Engine.Run(0.5f);
+		TestGame.Actions.ChooseRaise();
+		Assert.Equal("$ 20", TestGame.Actions.sliderAmountLabel.text);
+		TestGame.Actions.ConfirmRaise();
+		Engine.Run(0.2f);
+		Assert.Equal("$ 20", TestGame.Table.players[0].playerGameActionItem.playerAction.priceLabel.text);
+	}
+
+	[Fact]
+	public void FoldedHandsStayHiddenAtTheShowdown()
+	{
+		RemoteClient[] remotes = TestGame.AtTable(2);
+		remotes[0].plan.Enqueue(PlayerActions.Fold);
+		remotes[1].plan.Enqueue(PlayerActions.AllIn);
+		TestGame.Actions.ChooseAllIn();
+		Engine.Run(2);
+
+		Assert.Equal(5, GameManager.instance.communityCards.Count);
+		Assert.Empty(TestGame.Table.players[1].cards);
+		Assert.Equal(2, TestGame.Table.players[2].cards.Count);
+	}
+
+	[Fact]
+	public void JoiningShowsThePlayersAlreadySeated()
+	{
+		RemoteClient remote = TestGame.AtTable(1)[0];
+		PhotonManager.instance.DisconnectFromPhoton(true);
+		Engine.Run(0.5f);
+		TestGame.Menu.PlayHoldemPoker();
+		Engine.Run(1);
+
+		Player seat = TestGame.Table.players[1];
+		Assert.True(seat.gameObject.activeSelf);
+		Assert.Equal("$ 980", seat.playerCurrencyLabel.text);
+		Assert.Equal(1, PhotonManager.instance.totalPlayersAtTable);
+		Assert.Contains(GameEventName.RequestAvailableSeats, remote.heard);
+	}
+
+	[Fact]
+	public void APlayerLeavingMidHandFreesTheSeatAndTheHandGoesOn()
+	{
+		RemoteClient[] remotes = TestGame.AtTable(2);
+		PhotonNetwork.RemoveRemotePlayer(remotes[0].player);
+		Engine.Run(0.2f);
+		Assert.False(TestGame.Table.players[1].gameObject.activeSelf);
+		Assert.True(TestGame.Table.invitableSeats[1].activeSelf);
+		Assert.Equal(2, PhotonManager.instance.totalPlayersAtTable);
+
+		TestGame.Actions.ChooseCall();
+		Engine.Run(1);
+		Assert.Equal(3, GameManager.instance.communityCards.Count);
 	}
 
 	[Fact]
@@ -211,6 +306,7 @@ public class TableTests
 		Assert.Null(PhotonNetwork.room);
 		Assert.Equal(4800 + 180, TestGame.Account.chips);
 		Assert.Equal("$4980", TestGame.Menu.totalChipsLabel.text);
+		Assert.False(TestGame.Menu.loginPanel.activeSelf);
 	}
 
 	[Fact]

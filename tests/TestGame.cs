@@ -55,9 +55,9 @@ static class TestGame
 
 	/// <summary>
 	/// Logs in as a guest, opens the mode's table, sits at seat 0, and seats the remote players
-	/// at 1, 2...; the first hand is dealt and the blinds are in.
+	/// at 1, 2... with the given chips; the first hand is dealt and the blinds are in.
 	/// </summary>
-	public static RemoteClient[] AtTable(int remotes, GameModes mode = GameModes.Holdem)
+	public static RemoteClient[] AtTable(int remotes, GameModes mode = GameModes.Holdem, int chips = 1000)
 	{
 		Guest();
 		if (mode == GameModes.Holdem) Menu.PlayHoldemPoker();
@@ -65,7 +65,7 @@ static class TestGame
 		if (mode == GameModes.ShootOut) Menu.PlayShootOut();
 		Engine.Run(1);
 		Click(Table.availableSeats[0]);
-		RemoteClient[] clients = Enumerable.Range(1, remotes).Select(i => new RemoteClient("Remote" + i, 1000)).ToArray();
+		RemoteClient[] clients = Enumerable.Range(1, remotes).Select(i => new RemoteClient("Remote" + i, chips)).ToArray();
 		Engine.Run(0.2f);
 		for (int i = 0; i < remotes; i++) clients[i].Sit(i + 1);
 		Engine.Run(2);
