@@ -38,7 +38,7 @@ public class PhotonManager : Photon.MonoBehaviour
 	// The master client's hand.
 	GameRounds round = GameRounds.None;
 	int dealerIndex = -1;
-	int pot, highestBet, turnSeat, blindsPosted;
+	int highestBet, turnSeat, blindsPosted;
 	PlayerActions lastBetAction;
 	List<int> handSeats = new List<int>();
 	Dictionary<int, int> bets = new Dictionary<int, int>();
@@ -442,7 +442,6 @@ public class PhotonManager : Photon.MonoBehaviour
 
 		dealerIndex = handSeats.Where(s => s > dealerIndex).DefaultIfEmpty(handSeats[0]).First();
 		round = GameRounds.PreflopRound;
-		pot = 0;
 		highestBet = 0;
 		blindsPosted = 0;
 		lastBetAction = PlayerActions.Call;
@@ -471,7 +470,6 @@ public class PhotonManager : Photon.MonoBehaviour
 
 		bets[seat] += chips;
 		spent[seat] += chips;
-		pot += chips;
 		if (action == PlayerActions.Fold)
 			folded.Add(seat);
 		if (action == PlayerActions.AllIn)
@@ -596,7 +594,7 @@ public class PhotonManager : Photon.MonoBehaviour
 	{
 		int top = spent.OrderByDescending(s => s.Value).First().Key;
 		int back = spent[top] - spent.Where(s => s.Key != top).Max(s => s.Value);
-		pot -= back;
+		int pot = spent.Values.Sum() - back;
 		List<PlayerHand> hands = winners.Keys.Cast<PlayerHand>().ToList();
 		int[] shares = hands.Select((h, i) => pot / hands.Count + (i < pot % hands.Count ? 1 : 0)).ToArray();
 		round = GameRounds.ShowDown;
