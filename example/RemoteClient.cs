@@ -25,7 +25,7 @@ public class RemoteClient
 	{
 		this.chips = chips;
 		player = PhotonNetwork.AddRemotePlayer(name);
-		account = new UserAccountInfo { PlayFabId = "remote-" + player.ID, FacebookInfo = facebookID == null ? null : new UserFacebookInfo { FacebookId = facebookID, FullName = name } };
+		account = new UserAccountInfo { PlayFabId = "remote-" + player.ID, FacebookInfo = facebookID == null ? null : new UserFacebookInfo { FacebookId = facebookID, FullName = name }, CustomIdInfo = facebookID != null ? null : new UserCustomIdInfo { CustomId = name } };
 		PhotonNetwork.OnRemoteEvent += OnEvent;
 	}
 

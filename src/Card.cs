@@ -12,7 +12,7 @@ public class Card : MonoBehaviour {
     }
 
     public void FlipCard() {
-        TweenRotation.Begin(cardArt.gameObject, 1f, new Quaternion(0, cardArt.transform.localRotation.y + 180, 0, 0));
+        TweenRotation.Begin(cardArt.gameObject, 1f, cardArt.transform.localRotation * Quaternion.Euler(0, 180, 0));
     }
 
     public void CreateCard(CardData cd, int layerID) {

@@ -150,7 +150,7 @@ public class Player : MonoBehaviour
             id = PlayFabManager.LoggedInUserInfo.PlayFabId;
 
         // Obtain Name
-        if (PlayFabManager.LoggedInUserInfo.FacebookInfo != null)
+        if (PlayFabManager.LoggedInUserInfo != null && PlayFabManager.LoggedInUserInfo.FacebookInfo != null)
         {
             playerName = PlayFabManager.LoggedInUserInfo.FacebookInfo.FullName;
             FBID = PlayFabManager.LoggedInUserInfo.FacebookInfo.FacebookId;
@@ -205,7 +205,7 @@ public class Player : MonoBehaviour
 
         string fbPicURL = string.Empty;
 
-        if (otherPlayerAccInf.FacebookInfo != null)
+        if (otherPlayerAccInf != null && otherPlayerAccInf.FacebookInfo != null)
         {
             playerName = otherPlayerAccInf.FacebookInfo.FullName;
             // The Graph picture is fetched asynchronously, so the avatar only changes when
@@ -213,7 +213,7 @@ public class Player : MonoBehaviour
             fbPicURL = "https://graph.facebook.com/" + otherPlayerAccInf.FacebookInfo.FacebookId + "/picture?width=100&height=100";
             StartCoroutine(FacebookManager.instance.LoadImage(fbPicURL, OtherPlayerProfilePicCallback));
         }
-        else if (!PlayFabManager.isLoggedInAsGuest)
+        else if (otherPlayerAccInf != null && otherPlayerAccInf.CustomIdInfo == null)
         {
             playerName = "Player";
         }

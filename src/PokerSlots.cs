@@ -23,6 +23,8 @@ public class PokerSlots : MonoBehaviour
 
     private float baseScore = 500f;
 
+    private bool spinning;
+
     /// <summary>
     /// Remaining spins are recalculated each time the panel opens and never shown below zero.
     /// </summary>
@@ -58,6 +60,7 @@ public class PokerSlots : MonoBehaviour
             // stop.
             StartCoroutine("RandomSpin");
             StartCoroutine("StopSpining");
+            spinning = true;
             liverSprite.sprite2D = liverOffSprite;
             // DateTime.Now.ToString() stores local time in the current culture's format.
             uiMainMenu.lastSpinTime = System.DateTime.Now.ToString();
@@ -117,6 +120,7 @@ public class PokerSlots : MonoBehaviour
 
     private void CalculateResult()
     {
+        spinning = false;
         SlotItem slot1 = columns[0].slotCenterItem.GetCenterSlotItem();
         SlotItem slot2 = columns[1].slotCenterItem.GetCenterSlotItem();
         SlotItem slot3 = columns[2].slotCenterItem.GetCenterSlotItem();
@@ -197,6 +201,17 @@ public class PokerSlots : MonoBehaviour
 
     public void CloseSlotsPanel()
     {
+        // Closing ends the spin's coroutines, so a spin still running stops and pays out here.
+        if (spinning)
+        {
+            liverSprite.sprite2D = liverOnSprite;
+            foreach (SlotColumn column in columns)
+            {
+                column.canSpin = false;
+                column.uiCenterOnChild.Recenter();
+            }
+            CalculateResult();
+        }
         gameObject.SetActive(false);
     }
 }

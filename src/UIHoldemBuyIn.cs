@@ -118,6 +118,7 @@ public class UIHoldemBuyIn : MonoBehaviour {
 
     public void CloseHoldemBuyInPanel()
     {
+        CancelInvoke("OnTimerTick");
         gameObject.SetActive(false);
         if(OnClosedHoldemBuyInPanelEvent != null)
         {
@@ -128,6 +129,7 @@ public class UIHoldemBuyIn : MonoBehaviour {
     public void Play()
     {
         chosePlayOnTime = true;
+        CancelInvoke("OnTimerTick");
 
         gameObject.SetActive(false);
 

@@ -202,11 +202,21 @@ public class MainMenuTests
 		TestGame.AtTable(0);
 		UIHoldemBuyIn panel = TestGame.Find<UIOverlay>().holdemBuyInPanel;
 		bool buy = false;
-		Action<bool, bool> listener = (play, b) => buy = b;
+		Action<bool, bool> listener = (play, b) => buy |= b;
 		UIHoldemBuyIn.OnClosedHoldemBuyInPanelEvent += listener;
 
+		// Closing or playing stops the countdown: the next opening counts from ten again.
 		panel.gameObject.SetActive(true);
-		Engine.Run(5);
+		Engine.Run(3);
+		panel.CloseHoldemBuyInPanel();
+		Engine.Run(3);
+		panel.gameObject.SetActive(true);
+		Engine.Run(3);
+		panel.Play();
+		Engine.Run(3);
+		panel.gameObject.SetActive(true);
+		Engine.Run(5.5f);
+		Assert.False(buy);
 		Assert.Equal("0:04", panel.timerLabel.text);
 		Engine.Run(5);
 		UIHoldemBuyIn.OnClosedHoldemBuyInPanelEvent -= listener;
@@ -269,6 +279,23 @@ public class MainMenuTests
 		Assert.Equal("1", TestGame.Account.data["usedSpins"].Value);
 		Assert.Equal(DateTime.Now.Date, Convert.ToDateTime(TestGame.Account.data["lastSpinTime"].Value).Date);
 		Assert.Equal("LUCKY SPINS : 2", slots.remainingLabel.text);
+	}
+
+	[Fact]
+	public void ClosingTheSlotsMidSpinStillPaysTheSpin()
+	{
+		TestGame.Guest();
+		TestGame.Menu.ShowSlotsPanel();
+		PokerSlots slots = TestGame.Find<PokerSlots>();
+		slots.Spin();
+		Engine.Run(1);
+		slots.CloseSlotsPanel();
+		Engine.Run(5);
+		TestGame.Menu.slotsPanel.SetActive(true);
+		Engine.Run(1);
+		Assert.All(slots.columns, c => Assert.False(c.canSpin));
+		int[] values = slots.columns.Select(c => c.slotCenterItem.GetCenterSlotItem().value).ToArray();
+		Assert.Equal(5000 + 500 * values.Sum() * (4 - values.Distinct().Count()), TestGame.Account.chips);
 	}
 
 	[Fact]

@@ -27,6 +27,7 @@ public class TableTests
 		Engine.Run(1);
 		Table table = TestGame.Table;
 		Vector3 firstPlace = table.players[0].transform.localPosition;
+		PlayFabManager.LoggedInUserInfo = null; // the account info has not arrived yet
 
 		TestGame.Click(table.availableSeats[2]);
 		Engine.Run(0.2f);

@@ -13,7 +13,8 @@ using UnityEngine;
 namespace PlayFab.ClientModels
 {
 	[Serializable] public class UserFacebookInfo { public string FacebookId; public string FullName; }
-	[Serializable] public class UserAccountInfo { public string PlayFabId; public UserFacebookInfo FacebookInfo; }
+	[Serializable] public class UserCustomIdInfo { public string CustomId; }
+	[Serializable] public class UserAccountInfo { public string PlayFabId; public UserFacebookInfo FacebookInfo; public UserCustomIdInfo CustomIdInfo; }
 	public enum UserDataPermission { Private, Public }
 	public class UserDataRecord { public string Value; public UserDataPermission? Permission; }
 	public class LoginWithCustomIDRequest { public string CustomId; public bool? CreateAccount; }
@@ -128,7 +129,7 @@ namespace PlayFab
 			Reply(() =>
 			{
 				var a = Me();
-				return new GetAccountInfoResult { AccountInfo = new UserAccountInfo { PlayFabId = a.PlayFabId, FacebookInfo = a.FacebookId == null ? null : new UserFacebookInfo { FacebookId = a.FacebookId, FullName = a.FullName } } };
+				return new GetAccountInfoResult { AccountInfo = new UserAccountInfo { PlayFabId = a.PlayFabId, FacebookInfo = a.FacebookId == null ? null : new UserFacebookInfo { FacebookId = a.FacebookId, FullName = a.FullName }, CustomIdInfo = a.CustomId == null ? null : new UserCustomIdInfo { CustomId = a.CustomId } } };
 			}, ok, fail);
 		}
 
