@@ -44,6 +44,12 @@ public class UIHoldemBuyIn : MonoBehaviour {
         }
     }
 
+    // However the panel is hidden, its countdown stops; OnEnable starts it again.
+    void OnDisable()
+    {
+        CancelInvoke("OnTimerTick");
+    }
+
     public void Init()
     {
         minBuyIn = Game.GetTitleDataValue("holdemMinBuyinAmount");
@@ -118,7 +124,6 @@ public class UIHoldemBuyIn : MonoBehaviour {
 
     public void CloseHoldemBuyInPanel()
     {
-        CancelInvoke("OnTimerTick");
         gameObject.SetActive(false);
         if(OnClosedHoldemBuyInPanelEvent != null)
         {
@@ -129,7 +134,6 @@ public class UIHoldemBuyIn : MonoBehaviour {
     public void Play()
     {
         chosePlayOnTime = true;
-        CancelInvoke("OnTimerTick");
 
         gameObject.SetActive(false);
 
